@@ -192,18 +192,24 @@ namespace DocsPin {
 		}
 
 		/// <summary>
-		/// Always returns null; callers must use findData to get the reloaded document.
+		/// Reloads the data.
 		/// </summary>
+		/// <returns>The data.</returns>
+		/// <param name="lang">Lang.</param>
+		/// <param name="docName">Document name.</param>
 		public static DocsData reloadData( SystemLanguage lang, string docName ) {
 			if( string.IsNullOrEmpty(docName) )
 				return null;
 
+			DocsData ret = null;
 			UnityEngine.Object[] objList = GameObject.FindObjectsOfType(typeof(DocsRoot));
 			foreach( UnityEngine.Object obj in objList ){
 				DocsRoot docsRoot = (DocsRoot)obj;
-				docsRoot.reloadDocsData( lang, docName );
+				DocsData reloaded = docsRoot.reloadDocsData( lang, docName );
+				if( ret == null )
+					ret = reloaded;
 			}
-			return null;
+			return ret;
 		}
 
 		/// <summary>
@@ -216,12 +222,15 @@ namespace DocsPin {
 			if( string.IsNullOrEmpty(docId) )
 				return null;
 			
+			DocsData ret = null;
 			UnityEngine.Object[] objList = GameObject.FindObjectsOfType(typeof(DocsRoot));
 			foreach( UnityEngine.Object obj in objList ){
 				DocsRoot docsRoot = (DocsRoot)obj;
-				docsRoot.reloadDocsDataById( lang, docId );
+				DocsData reloaded = docsRoot.reloadDocsDataById( lang, docId );
+				if( ret == null )
+					ret = reloaded;
 			}
-			return null;
+			return ret;
 		}
 		#endregion
 

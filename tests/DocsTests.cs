@@ -175,12 +175,7 @@ namespace DocsPin.Tests {
 		public void uiShowsTheChosenCell() {
 			string name = writeItems();
 			DocsRoot root = buildRoot( name );
-			GameObject label = new GameObject( "label" );
-			label.transform.SetParent( root.transform );
-			ShownUI ui = label.AddComponent<ShownUI>();
-			ui.docsDataId = name + "-id";
-			ui.rowId = "a";
-			ui.colId = "name";
+			ShownUI ui = addLabel( root, name, "name" );
 
 			root.gameObject.SetActive( true );
 			Assert.Equal( "Axe", ui.shown );
@@ -267,12 +262,7 @@ namespace DocsPin.Tests {
 			string format = uniqueName();
 			write( format, """{ "ratio": { "text": "{0}/{1}" } }""" );
 			DocsRoot root = buildRoot( name, format );
-			GameObject label = new GameObject( "label" );
-			label.transform.SetParent( root.transform );
-			DocsUIBase ui = label.AddComponent<DocsUIBase>();
-			ui.docsDataId = name + "-id";
-			ui.rowId = "a";
-			ui.colId = "stats";
+			ShownUI ui = addLabel( root, name, "stats" );
 			root.gameObject.SetActive( true );
 
 			ui.arrayIndex = -5;
@@ -288,6 +278,19 @@ namespace DocsPin.Tests {
 			Assert.Equal( "", ui.getValue() );
 		}
 		#endregion
+
+		/// <summary>
+		/// A label under the root showing row "a" of the document's column.
+		/// </summary>
+		private static ShownUI addLabel( DocsRoot root, string name, string colId ) {
+			GameObject label = new GameObject( "label" );
+			label.transform.SetParent( root.transform );
+			ShownUI ui = label.AddComponent<ShownUI>();
+			ui.docsDataId = name + "-id";
+			ui.rowId = "a";
+			ui.colId = colId;
+			return ui;
+		}
 
 		private static string captureLog( Action action ) {
 			TextWriter console = Console.Out;

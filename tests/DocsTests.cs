@@ -269,6 +269,9 @@ namespace DocsPin.Tests {
 			Assert.Equal( 3L, ui.getValue() );
 			ui.arrayIndex = 9;
 			Assert.Equal( 10L, ui.getValue() );
+			ui.rowId = "b";
+			Assert.Equal( "", ui.getValue() );
+			ui.rowId = "a";
 			ui.useStringFormat = true;
 			ui.fmtDocsDataId = format + "-id";
 			ui.fmtRowId = "ratio";

@@ -70,7 +70,7 @@ namespace DocsPin.Tests {
 		/// </summary>
 		protected string writeItems() {
 			string name = uniqueName();
-			write( name, """{ "a": { "type": "weapon", "price": 30, "stats": [3, 10] }, "b": { "type": "weapon", "price": 100 }, "c": { "type": "item", "price": 5 } }""" );
+			write( name, """{ "a": { "type": "weapon", "price": 30, "stats": [3, 10] }, "b": { "type": "weapon", "price": 100, "stats": [] }, "c": { "type": "item", "price": 5 } }""" );
 			write( name + "_english", """{ "a": { "name": "Axe", "price": 1 }, "b": { "name": "Bow" }, "c": { "name": "Cake" } }""" );
 			write( name + "_korean", """{ "a": { "name": "도끼" }, "b": { "name": "활" } }""" );
 			return name;

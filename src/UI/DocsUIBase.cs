@@ -239,14 +239,14 @@ namespace DocsPin.UI
 		private System.Object getNormalValue(System.Object value) {
 			if(value.GetType() == typeof(ArrayList)) {
 				// A negative index selects the first item and an index past the end selects the
-				// last, so any index value lands inside the list. An empty list is not covered.
+				// last, so any index value lands inside the list. An empty list shows as a missing value.
 				int ind = _arrayIndex;
 				if(_arrayIndex < 0) ind = 0;
 
 				ArrayList arr = (ArrayList)value;
 				if(_arrayIndex >= arr.Count) ind = arr.Count - 1;
 
-				value = arr[ind];
+				value = arr.Count > 0 ? arr[ind] : null;
 			}
 			if(value == null) return DEFAULT_STRING;
 			return value;

@@ -378,20 +378,20 @@ namespace DocsPin {
 		/// Gets the row key list.
 		/// </summary>
 		/// <returns>The row key list.</returns>
-		/// <param name="cateogryColId">Cateogry col identifier.</param>
+		/// <param name="categoryColId">Category col identifier.</param>
 		/// <param name="categoryValue">Category value.</param>
-		public ArrayList getRowKeyList ( string cateogryColId, object categoryValue ) {
-			return getRowKeyList( getData(), cateogryColId, categoryValue );
+		public ArrayList getRowKeyList ( string categoryColId, object categoryValue ) {
+			return getRowKeyList( getData(), categoryColId, categoryValue );
 		}
 
 		/// <summary>
 		/// Gets the localize row key list.
 		/// </summary>
 		/// <returns>The localize row key list.</returns>
-		/// <param name="cateogryColId">Cateogry col identifier.</param>
+		/// <param name="categoryColId">Category col identifier.</param>
 		/// <param name="categoryValue">Category value.</param>
-		public ArrayList getLocalizeRowKeyList ( string cateogryColId, object categoryValue ) {
-			return getRowKeyList( getLocalizeData(), cateogryColId, categoryValue );
+		public ArrayList getLocalizeRowKeyList ( string categoryColId, object categoryValue ) {
+			return getRowKeyList( getLocalizeData(), categoryColId, categoryValue );
 		}
 
 		/// <summary>
@@ -399,13 +399,13 @@ namespace DocsPin {
 		/// </summary>
 		/// <returns>The localize row key list.</returns>
 		/// <param name="lang">Lang.</param>
-		/// <param name="cateogryColId">Cateogry col identifier.</param>
+		/// <param name="categoryColId">Category col identifier.</param>
 		/// <param name="categoryValue">Category value.</param>
-		public ArrayList getLocalizeRowKeyList ( SystemLanguage lang, string cateogryColId, object categoryValue ) {
+		public ArrayList getLocalizeRowKeyList ( SystemLanguage lang, string categoryColId, object categoryValue ) {
 			if( _data == null )
 				return null;
 			string key = lang.ToString().ToLower();
-			return getRowKeyList( _data.get<esHashtable>(key), cateogryColId, categoryValue );
+			return getRowKeyList( _data.get<esHashtable>(key), categoryColId, categoryValue );
 		}
 
 		/// <summary>
@@ -413,13 +413,13 @@ namespace DocsPin {
 		/// </summary>
 		/// <returns>The row key list.</returns>
 		/// <param name="table">Table.</param>
-		/// <param name="cateogryColId">Cateogry col identifier.</param>
+		/// <param name="categoryColId">Category col identifier.</param>
 		/// <param name="categoryValue">Category value.</param>
-		public ArrayList getRowKeyList ( esHashtable table, string cateogryColId, object categoryValue ) {
+		public ArrayList getRowKeyList ( esHashtable table, string categoryColId, object categoryValue ) {
 			// Unlike the no-filter overload, a null table yields null here, not an empty list.
 			if( table == null )
 				return null;
-			return table.getRowKeyList( cateogryColId, categoryValue );
+			return table.getRowKeyList( categoryColId, categoryValue );
 		}
 
 		/// <summary>
@@ -473,24 +473,24 @@ namespace DocsPin {
 		/// Gets the row key list order.
 		/// </summary>
 		/// <returns>The row key list order.</returns>
-		/// <param name="cateogryColId">Cateogry col identifier.</param>
+		/// <param name="categoryColId">Category col identifier.</param>
 		/// <param name="categoryValue">Category value.</param>
 		/// <param name="orderColId">Order col identifier.</param>
 		/// <param name="asc">If set to <c>true</c> asc.</param>
-		public ArrayList getRowKeyListOrder( string cateogryColId, object categoryValue, string orderColId, bool asc ) {
-			return getRowKeyListOrder( getData(), cateogryColId, categoryValue, orderColId, asc );
+		public ArrayList getRowKeyListOrder( string categoryColId, object categoryValue, string orderColId, bool asc ) {
+			return getRowKeyListOrder( getData(), categoryColId, categoryValue, orderColId, asc );
 		}
 
 		/// <summary>
 		/// Gets the localize row key list order.
 		/// </summary>
 		/// <returns>The localize row key list order.</returns>
-		/// <param name="cateogryColId">Cateogry col identifier.</param>
+		/// <param name="categoryColId">Category col identifier.</param>
 		/// <param name="categoryValue">Category value.</param>
 		/// <param name="orderColId">Order col identifier.</param>
 		/// <param name="asc">If set to <c>true</c> asc.</param>
-		public ArrayList getLocalizeRowKeyListOrder( string cateogryColId, object categoryValue, string orderColId, bool asc ) {
-			return getRowKeyListOrder( getLocalizeData(), cateogryColId, categoryValue, orderColId, asc );
+		public ArrayList getLocalizeRowKeyListOrder( string categoryColId, object categoryValue, string orderColId, bool asc ) {
+			return getRowKeyListOrder( getLocalizeData(), categoryColId, categoryValue, orderColId, asc );
 		}
 
 		/// <summary>
@@ -498,15 +498,15 @@ namespace DocsPin {
 		/// </summary>
 		/// <returns>The localize row key list order.</returns>
 		/// <param name="lang">Lang.</param>
-		/// <param name="cateogryColId">Cateogry col identifier.</param>
+		/// <param name="categoryColId">Category col identifier.</param>
 		/// <param name="categoryValue">Category value.</param>
 		/// <param name="orderColId">Order col identifier.</param>
 		/// <param name="asc">If set to <c>true</c> asc.</param>
-		public ArrayList getLocalizeRowKeyListOrder ( SystemLanguage lang, string cateogryColId, object categoryValue, string orderColId, bool asc ) {
+		public ArrayList getLocalizeRowKeyListOrder ( SystemLanguage lang, string categoryColId, object categoryValue, string orderColId, bool asc ) {
 			if( _data == null )
 				return null;
 			string key = lang.ToString().ToLower();
-			return getRowKeyListOrder( _data.get<esHashtable>(key), cateogryColId, categoryValue, orderColId, asc );
+			return getRowKeyListOrder( _data.get<esHashtable>(key), categoryColId, categoryValue, orderColId, asc );
 		}
 
 		/// <summary>
@@ -514,14 +514,14 @@ namespace DocsPin {
 		/// </summary>
 		/// <returns>The row key list order.</returns>
 		/// <param name="table">Table.</param>
-		/// <param name="cateogryColId">Cateogry col identifier.</param>
+		/// <param name="categoryColId">Category col identifier.</param>
 		/// <param name="categoryValue">Category value.</param>
 		/// <param name="orderColId">Order col identifier.</param>
 		/// <param name="asc">If set to <c>true</c> asc.</param>
-		public ArrayList getRowKeyListOrder( esHashtable table, string cateogryColId, object categoryValue, string orderColId, bool asc ) {
+		public ArrayList getRowKeyListOrder( esHashtable table, string categoryColId, object categoryValue, string orderColId, bool asc ) {
 			if( table == null )
 				return null;
-			return table.getRowKeyListOrder( cateogryColId, categoryValue, orderColId, asc );
+			return table.getRowKeyListOrder( categoryColId, categoryValue, orderColId, asc );
 		}
 		#endregion
 
@@ -629,8 +629,8 @@ namespace DocsPin {
 		/// <param name="path">Path.</param>
 		/// <param name="cryptoKey">Crypto key.</param>
 		/// <param name="wsName">Ws name.</param>
-		/// <param name="lanuage">Lanuage.</param>
-		private bool loadDataByFile( string path, string cryptoKey, string wsName, SystemLanguage lanuage ) {
+		/// <param name="language">Language.</param>
+		private bool loadDataByFile( string path, string cryptoKey, string wsName, SystemLanguage language ) {
 			// An invalid key becomes null, which the reader receives in place of a key.
 			string key = getCryptoKey( cryptoKey );
 			esJsonReader reader = new esJsonReader(path, wsName, key);
@@ -645,7 +645,7 @@ namespace DocsPin {
 
 			// The localized file name is the document name plus "_" and the language, e.g.
 			// "items_korean".
-			string localizedLang = getDefaultLocalizedLangString(lanuage);
+			string localizedLang = getDefaultLocalizedLangString(language);
 
 			//localizedData
 			reader.name = getLocalizeDataKey( wsName, localizedLang );
@@ -665,7 +665,7 @@ namespace DocsPin {
 				esLocalizeLang.instance.setLocalizeLanguage( localizedLang );
 				_localizedLang = esLocalizeLang.instance.defaultLang;
 			} else {
-				_localizedLang = getDefaultLocalizedLang(lanuage);
+				_localizedLang = getDefaultLocalizedLang(language);
 			}
 			// Not guarded like the main table: if the main file was missing and _data were null
 			// this would throw, but _data starts non-null.
@@ -678,27 +678,27 @@ namespace DocsPin {
 		/// Saves the by docs.
 		/// </summary>
 		/// <returns><c>true</c>, if by docs was saved, <c>false</c> otherwise.</returns>
-		/// <param name="d">D.</param>
+		/// <param name="docs">Docs.</param>
 		/// <param name="path">Path.</param>
 		/// <param name="cryptoKey">Crypto key.</param>
 		/// <param name="wsName">Ws name.</param>
 		/// <param name="save">If set to <c>true</c> save.</param>
-		/// <param name="lanuage">Lanuage.</param>
-		public bool	saveByDocs( esHashtable d, string path, string cryptoKey, string wsName, bool save, SystemLanguage lanuage ) {
+		/// <param name="language">Language.</param>
+		public bool	saveByDocs( esHashtable docs, string path, string cryptoKey, string wsName, bool save, SystemLanguage language ) {
 			// Replaces all loaded data with the given table, including all language entries.
-			_data = d;
+			_data = docs;
 
 			if( _data == null )
 				return false;
 			
 			// If the requested language is absent, the global default language becomes current, as
 			// in loading.
-			if( !_data.ContainsKey( getDefaultLocalizedLangString(lanuage) ) ) {
+			if( !_data.ContainsKey( getDefaultLocalizedLangString(language) ) ) {
 				string localizedLang = esLocalizeLang.instance.getDefaultLanguage();
 				esLocalizeLang.instance.setLocalizeLanguage( localizedLang );
 				_localizedLang = esLocalizeLang.instance.defaultLang;
 			} else {
-				_localizedLang = getDefaultLocalizedLang(lanuage);
+				_localizedLang = getDefaultLocalizedLang(language);
 			}
 			
 			if( !save )

@@ -740,7 +740,7 @@ namespace DocsPin {
 		/// <param name="name">Name.</param>
 		/// <param name="lang">Lang.</param>
 		private string getLocalizeDataKey (string name, string lang) {
-			return name = name + "_" + lang;
+			return name + "_" + lang;
 		}
 
 		/// <summary>

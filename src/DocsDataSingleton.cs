@@ -23,7 +23,7 @@ namespace DocsPin {
 						return default(T);
 					}
 
-					(_instance as DocsDataSingleton<T>).Init();
+					_instance.Init();
 				}
 
 				return _instance;
@@ -35,7 +35,7 @@ namespace DocsPin {
 			// A later duplicate does not replace the first instance and is not initialized.
 			if(_instance == null) {
 				_instance = this as T;
-				(_instance as DocsDataSingleton<T>).Init();
+				_instance.Init();
 			}
 		}
 
